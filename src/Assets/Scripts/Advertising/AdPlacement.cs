@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Advertising
+{
+    public enum AdPlacement
+    {
+        Video_Gift
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.CoreUI.Windows
+{
+    public class WindowNotEnoughCoins : Window
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Items
+{
+    public enum BoosterType
+    {
+        Focus,
+        Experience,
+        Revival
+    }
+}

@@ -1,0 +1,5 @@
+public enum Builder
+{
+    LOCAL,
+    CI
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CameraController : Singleton<CameraController>
+{
+    public Camera ThisCamera;
+}

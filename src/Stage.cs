@@ -1,0 +1,6 @@
+public enum Stage
+{
+    Development,
+    Beta,
+    Release
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class TransitionState
+{
+    public SoccerControllerState State;
+    public int Weight;
+    public bool ToConfirm;
+}

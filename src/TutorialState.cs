@@ -1,0 +1,8 @@
+public enum TutorialState
+{
+    FocusMode,
+    NormalCircle,
+    PerfectCircle,
+    Revival,
+    TrickMode
+}

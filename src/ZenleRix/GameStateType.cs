@@ -1,0 +1,11 @@
+namespace ZenleRix
+{
+    public enum GameStateType
+    {
+        MainMenu,
+        BeforePlayingGameplay,
+        PlayingGameplay,
+        RevivingGameplay,
+        FinishingGameplay
+    }
+}
