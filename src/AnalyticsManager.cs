@@ -38,7 +38,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
         BestScore,
         Score,
         Bounces,
-        Styke,
+        Style,
         Booster,
         Level,
         Speed,
@@ -247,10 +247,14 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
     }
 
     /// <summary>
-    /// Does nothing; toggling logsEnabled has no effect on output here.
+    /// Writes to the log while the "Analytics" console command has turned logs on.
     /// </summary>
     static void Log(string s)
-    {   
+    {
+        if (logsEnabled)
+        {
+            Debug.Log(s);
+        }
     }
 
     IEnumerator DispatchHits()
@@ -329,7 +333,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
         ga.LogEvent("GamePlay", "End", "Elapsed", gameInfo.TimeInGame);
         LogPlayfabEvent("GamePlayEnd", new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Score, offlineResponse.Score),
             new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Bounces, offlineResponse.Request.Bounces),
-            new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Level, offlineResponse.Request.Style),
+            new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Style, offlineResponse.Request.Style),
             new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Elapsed, gameInfo.TimeInGame),
             new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Revives, gameInfo.Revive),
             new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Perfect, gameInfo.PerfectCount));

@@ -38,15 +38,20 @@ public class PlayingGameplayUI : ObservableBehaviour
 
 
 
+    protected override void Awake()
+    {
+        base.Awake();
+        this.PerfectText.Init(GameController.instance.DefaultKickAnimController);
+    }
+
     public void OnEnable()
     {
         if (GameController.instance != null)
         {
             GameController.instance.onPointCollected += this.OnPointCollected;
         }
-        // Resets the backing field without a notice, so bound labels keep the old count until the
-        // first point of the new round.
-        this.pointCount = 0;
+        // A new round starts from zero, announced so bound labels show it.
+        this.PointCount = 0;
     }
 
     public void OnDisable()

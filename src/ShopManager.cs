@@ -135,7 +135,6 @@ public class ShopManager : Singleton<ShopManager>
 
             yield return (0);
         }
-        // Location is not marked here, although SelectItem does switch it.
         var settings = profile.Settings;
         AllItemsDictionary[settings.Shoes].Selected = true;
         AllItemsDictionary[settings.Shirt].Selected = true;
@@ -143,6 +142,13 @@ public class ShopManager : Singleton<ShopManager>
         AllItemsDictionary[settings.Socks].Selected = true;
         AllItemsDictionary[settings.Hat].Selected = true;
         AllItemsDictionary[settings.Ball].Selected = true;
+        AllItemsDictionary[settings.Location].Selected = true;
+        // The player's server inventory is owned, and tricks follow the level, once catalog and player are both in.
+        foreach (var instance in profile.Inventory.Items)
+        {
+            AllItemsDictionary[instance.ItemId].Owned = true;
+        }
+        UnlockTricks();
     }
 
     /// <summary>

@@ -70,12 +70,12 @@ public static class Program
         var name = path[path.Length - 1];
         var values = words.Skip(2).ToArray();
         var flags = BindingFlags.Public | (target == null ? BindingFlags.Static : BindingFlags.Instance | BindingFlags.Static);
-        var method = type.GetMethods(flags).FirstOrDefault(m => m.Name == name && m.GetParameters().Length >= values.Length
-            && m.GetParameters().Skip(values.Length).All(p => p.IsOptional));
+        var method = type.GetMethods(flags).Where(m => m.Name == name && m.GetParameters().Length >= values.Length)
+            .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
         if (method != null)
         {
             var parameters = method.GetParameters();
-            var result = method.Invoke(target, parameters.Select((p, i) => i < values.Length ? Convert(scene, values[i], p.ParameterType) : p.DefaultValue).ToArray());
+            var result = method.Invoke(target, parameters.Select((p, i) => i < values.Length ? Convert(scene, values[i], p.ParameterType) : p.HasDefaultValue ? p.DefaultValue : null).ToArray());
             if (method.ReturnType != typeof(void))
             {
                 Console.WriteLine("= " + Describe(result, 0));
@@ -98,7 +98,11 @@ public static class Program
     {
         object value;
         int index;
-        if (int.TryParse(name, out index))
+        if (target is IDictionary)
+        {
+            value = ((IDictionary)target)[name];
+        }
+        else if (int.TryParse(name, out index))
         {
             value = ((IEnumerable)target).Cast<object>().ElementAt(index);
         }

@@ -49,9 +49,13 @@ namespace PlayFab
         /// <summary>The player events written in this session.</summary>
         public static readonly List<WriteClientPlayerEventRequest> PlayerEvents = new List<WriteClientPlayerEventRequest>();
 
+        /// <summary>Every call made, as printed.</summary>
+        public static readonly List<string> Calls = new List<string>();
+
         static void Answer<T>(string call, Func<T> work, Action<T> resultCallback, Action<PlayFabError> errorCallback)
         {
-            Console.WriteLine("[PlayFab] " + call);
+            Calls.Add(call);
+            Console.WriteLine("[PlayFab] " + (call.Length > 160 ? call.Substring(0, 160) + "..." : call));
             EngineLoop.Later(() =>
             {
                 T result;

@@ -188,6 +188,19 @@ namespace Assets.Scripts.Managers
         private void Start()
         {
             StartCoroutine(LoadSounds());
+            // The profile's switches apply once the player is in, and each change of the player's coins is heard.
+            Singleton<UserProfileManager>.instance.OnCurrentUserInitialize += user =>
+            {
+                SetSound(user.Settings.Sound);
+                SetMusic(user.Settings.Music);
+                user.Inventory.OnBindingUpdate += message =>
+                {
+                    if (message.Name == "CoinsChange")
+                    {
+                        PlayCoins((int)message.Value);
+                    }
+                };
+            };
         }
 
         private IEnumerator LoadSounds()
@@ -616,9 +629,8 @@ namespace Assets.Scripts.Managers
 
         IEnumerator TurnOnMusic()
         {
-            // volume starts at 1, so the fade loop below never runs and the layers jump straight
-            // to full volume.
-            float volume = 1;
+            // The layers fade back in over a second while the second slow layer fades out.
+            float volume = 0;
             {
                 var duration = 1f;
                 while (volume < 1)
