@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Items;
+using UnityEngine;
+using Xunit;
+
+public class PurchaseTests : Play
+{
+    static BaseItem Item(string id) { return ShopManager.instance.AllItemsDictionary[id]; }
+    static int Coins { get { return UserProfileManager.instance.CurrentUser.Inventory.Coins; } }
+
+    static string Buy(string id)
+    {
+        string outcome = "pending";
+        var transaction = new ShopManager.Transaction { onSuccess = t => outcome = "bought", onFail = t => outcome = "failed" };
+        transaction.Buy(Item(id));
+        EngineLoop.Step();
+        return outcome;
+    }
+
+    static List<string> Bought { get { return AnalyticsManager.instance.GetComponent<GoogleAnalyticsV4>().Sent.Concat(AnalyticsManager.instance.GetComponent<GoogleAnalyticsV4>().Queued).Where(h => h.Contains("ItemBought")).ToList(); } }
+
+    [Fact]
+    public void CoinPurchaseTakesCoinsOwnsItemAndPlaysTheShopPose()
+    {
+        Start();
+        AudioSource.Played.Clear();
+        Assert.Equal("bought", Buy("hat_cap"));
+        Assert.True(Item("hat_cap").Owned);
+        Assert.Equal(400, Coins);
+        Assert.Equal(new[] { "event category=Transaction_VC action=ItemBought label=hat_cap value=100" }, Bought);
+        Assert.Equal("shop_cap", Scene.PlayerAnimator.Triggers.Last());
+        Assert.Contains(AudioSource.Played, l => l.Contains("HUD_Buy"));
+        Assert.Equal("bought", Buy("trick_heel"));
+    }
+
+    [Fact]
+    public void TooFewCoinsFailsAndFreesTheSlot()
+    {
+        Start();
+        Assert.Equal("bought", Buy("location_stadium"));
+        Assert.Equal("failed", Buy("shoes_pro"));
+        Assert.False(Item("shoes_pro").Owned);
+        Assert.Equal(100, Coins);
+        Assert.Equal("bought", Buy("hat_cap"));
+    }
+
+    [Fact]
+    public void OneTransactionAtATime()
+    {
+        Start();
+        var first = new ShopManager.Transaction();
+        var second = new ShopManager.Transaction();
+        var failed = false;
+        second.onFail = t => failed = true;
+        first.Buy(Item("hat_cap"));
+        second.Buy(Item("shoes_pro"));
+        Assert.True(failed);
+        EngineLoop.Step();
+        Assert.True(first.Succeded);
+        Assert.Null(ShopManager.Transaction.currentTransaction);
+    }
+
+    [Fact]
+    public void ABundleCountsOnlyTheBundleAsBought()
+    {
+        Start();
+        Assert.Equal("bought", Buy("bundle_starter"));
+        Assert.Equal(280, Coins);
+        Assert.True(Item("shoes_pro").Owned && Item("shirt_red").Owned);
+        Assert.Equal(new[] { "event category=Transaction_VC action=ItemBought label=bundle_starter value=220" }, Bought);
+    }
+
+    [Fact]
+    public void RealMoneyPurchaseFailsUnpaidAndSucceedsOnlyWhenBillingPays()
+    {
+        Start();
+        Assert.Equal("failed", Buy("coins_small"));
+        Billing.approvePurchases = true;
+        Assert.Equal("bought", Buy("coins_small"));
+    }
+
+    [Fact]
+    public void OfflineBuyFailsWithTheOfflineMessage()
+    {
+        Start();
+        Start(online: false);
+        Assert.Equal("failed", Buy("hat_cap"));
+        Assert.Equal("No connection", WindowManager.instance.GetWindow<Assets.Scripts.CoreUI.Windows.WindowMessage>().Title);
+    }
+
+    [Fact]
+    public void CouponsGrantOnceAndTheTitlesOwnCodesThroughTheFallback()
+    {
+        Start();
+        var results = new List<string>();
+        System.Action<bool, BaseItem> record = (ok, item) => results.Add(ok + " " + (item == null ? "-" : item.ItemId));
+        ShopManager.instance.UseCoupon("WELCOME", record);
+        EngineLoop.Step();
+        ShopManager.instance.UseCoupon("WELCOME", record);
+        EngineLoop.Step();
+        ShopManager.instance.UseCoupon("FRIEND2026", record);
+        EngineLoop.Run(0.2f);
+        ShopManager.instance.UseCoupon("NOPE", record);
+        EngineLoop.Run(0.2f);
+        Assert.Equal(new[] { "True hat_cap", "False -", "True ball_gold", "False -" }, results);
+        Assert.True(Item("ball_gold").Owned);
+        Assert.Equal(500, Coins);
+        Assert.Empty(Bought);
+        Assert.Equal("dawaj kod", DebugConsole.Run("coupon"));
+    }
+}
