@@ -23,6 +23,7 @@ public static class Program
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         PlayFabSettings.Unreachable |= args.Contains("--offline");
+        EngineLoop.RealTime = true;
         var scene = SceneBuilder.Build();
         EngineLoop.Run(1f, Frame);
         string line;

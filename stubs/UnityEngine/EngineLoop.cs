@@ -50,10 +50,17 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs frames until the given seconds of real time have passed.</summary>
+        /// <summary>When set, Run paces its frames to the clock, as a running game does.</summary>
+        public static bool RealTime;
+
+        /// <summary>Runs frames until the given seconds of game time have passed.</summary>
         public static void Run(float seconds, float frame = 0.05f)
         {
-            for (var t = 0f; t < seconds - 1e-4f; t += frame) Step(frame);
+            for (var t = 0f; t < seconds - 1e-4f; t += frame)
+            {
+                Step(frame);
+                if (RealTime) System.Threading.Thread.Sleep((int)(frame * 1000));
+            }
         }
 
         internal static void Awaken(Component component)
