@@ -19,6 +19,7 @@ public abstract class Play : IDisposable
         PlayFabSettings.Unreachable = false;
         PlayFabSettings.DataFile = Path.Combine(AppContext.BaseDirectory, "PlayFab", "server.json");
         Billing.approvePurchases = false;
+        PlayFabClientAPI.server = null;
         Time.timeScale = 1f;
     }
 

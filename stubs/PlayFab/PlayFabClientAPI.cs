@@ -1,7 +1,8 @@
 // Stand-in for the PlayFab client SDK and the game's server (not here): an in-process server whose state (title data,
-// catalogs, stores, players, coupons, cloud functions) is read at login from the data file that PlayFabSettings.DataFile
-// names. Every call answers its callback on a later frame, as the real client does; PlayFabSettings.Unreachable makes
-// every call fail with ServiceUnavailable.
+// catalogs, stores, players, coupons, cloud functions) is read at the first login from the data file that
+// PlayFabSettings.DataFile names, and kept while the program runs. The server does its work when called and the
+// callback comes on a later frame, as the real client's does; PlayFabSettings.Unreachable makes every call fail with
+// ServiceUnavailable.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +22,7 @@ namespace PlayFab
 
     public static class PlayFabClientAPI
     {
-        class ServerPlayer
+        internal class ServerPlayer
         {
             public string PlayFabId, CustomId, DisplayName;
             public Dictionary<string, int> Statistics = new Dictionary<string, int>();
@@ -33,7 +34,7 @@ namespace PlayFab
             public bool ChallengeClaimed;
         }
 
-        class ServerData
+        internal class ServerData
         {
             public Dictionary<string, JToken> TitleData;
             public Dictionary<string, List<CatalogItem>> Catalogs;
@@ -43,7 +44,8 @@ namespace PlayFab
             public JObject DailyChallenge;
         }
 
-        static ServerData server;
+        /// <summary>Read from the data file at the first login, then kept (and changed) for the program's life.</summary>
+        internal static ServerData server;
         static ServerPlayer player;
 
         /// <summary>The player events written in this session.</summary>
@@ -56,22 +58,22 @@ namespace PlayFab
         {
             Calls.Add(call);
             Console.WriteLine("[PlayFab] " + (call.Length > 160 ? call.Substring(0, 160) + "..." : call));
-            EngineLoop.Later(() =>
+            T result;
+            try
             {
-                T result;
-                try
-                {
-                    if (PlayFabSettings.Unreachable) throw new PlayFabException(PlayFabErrorCode.ServiceUnavailable, "The server cannot be reached");
-                    result = work();
-                }
-                catch (PlayFabException e)
+                if (PlayFabSettings.Unreachable) throw new PlayFabException(PlayFabErrorCode.ServiceUnavailable, "The server cannot be reached");
+                result = work();
+            }
+            catch (PlayFabException e)
+            {
+                EngineLoop.Later(() =>
                 {
                     Console.WriteLine("[PlayFab] {0} failed: {1}", call, e.Error.Error);
                     if (errorCallback != null) errorCallback(e.Error);
-                    return;
-                }
-                if (resultCallback != null) resultCallback(result);
-            });
+                });
+                return;
+            }
+            EngineLoop.Later(() => { if (resultCallback != null) resultCallback(result); });
         }
 
         static ServerPlayer Player
@@ -141,7 +143,7 @@ namespace PlayFab
         {
             Answer("LoginWithCustomID " + request.CustomId, () =>
             {
-                server = JsonConvert.DeserializeObject<ServerData>(File.ReadAllText(PlayFabSettings.DataFile));
+                if (server == null) server = JsonConvert.DeserializeObject<ServerData>(File.ReadAllText(PlayFabSettings.DataFile));
                 player = server.Players.FirstOrDefault(p => p.CustomId == request.CustomId);
                 var created = player == null;
                 if (created)
