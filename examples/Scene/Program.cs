@@ -67,6 +67,11 @@ public static class Program
         for (var i = 0; i < path.Length - 1; i++)
         {
             target = Get(target, ref type, path[i]);
+            if (target == null)
+            {
+                Console.WriteLine("= null");
+                return;
+            }
         }
         var name = path[path.Length - 1];
         var values = words.Skip(2).ToArray();
