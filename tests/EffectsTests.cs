@@ -46,9 +46,9 @@ public class EffectsTests : Play
         var target = (Vector3)((System.Collections.Hashtable)typeof(iTween).GetField("args", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
             .GetValue(coin.GetComponent<iTween>()))["position"];
         EngineLoop.Run(0.55f);
-        Assert.Equal(target, coin.transform.position);
+        Assert.Equal(target.ToString(), coin.transform.position.ToString());
         EngineLoop.Run(1.3f);
-        Assert.Equal(Scene.CoinAddBinder.transform.position, coin.transform.position);
+        Assert.Equal(Scene.CoinAddBinder.transform.position.ToString(), coin.transform.position.ToString());
     }
 
     [Fact]
