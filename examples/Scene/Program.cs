@@ -62,7 +62,8 @@ public static class Program
             return;
         }
         var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == words[0]);
-        object target = scene.Find(type);
+        // Not a component of the scene: a plain object (such as a shop transaction) is made new; else the type's statics.
+        object target = scene.Find(type) ?? (typeof(Component).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null ? null : Activator.CreateInstance(type));
         var path = words[1].Split('.');
         for (var i = 0; i < path.Length - 1; i++)
         {
