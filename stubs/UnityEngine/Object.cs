@@ -57,7 +57,6 @@ namespace UnityEngine
     public class ScriptableObject : Object
     {
         public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type); }
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 
     public class TextAsset : Object

@@ -50,10 +50,9 @@ namespace UnityEngine
         /// <summary>The triggers set, in order.</summary>
         public readonly List<string> Triggers = new List<string>();
         public readonly List<StateMachineBehaviour> Behaviours = new List<StateMachineBehaviour>();
-        public bool inTransition;
 
         public void SetTrigger(string name) { Triggers.Add(name); }
-        public bool IsInTransition(int layerIndex) { return inTransition; }
+        public bool IsInTransition(int layerIndex) { return false; }
 
         public void EnterState() { foreach (var b in Behaviours) b.OnStateEnter(this, new AnimatorStateInfo(), 0); }
         public void UpdateState(float normalizedTime) { foreach (var b in Behaviours) b.OnStateUpdate(this, new AnimatorStateInfo { normalizedTime = normalizedTime }, 0); }
@@ -103,6 +102,5 @@ namespace TMPro
     // Stand-in for the TextMesh Pro plug-in: the text component, which arabicTest only looks up.
     public class TextMeshProUGUI : UnityEngine.Behaviour
     {
-        public string text { get; set; }
     }
 }
