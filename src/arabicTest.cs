@@ -14,6 +14,7 @@ public class arabicTest : MonoBehaviour {
 	void OnValidate()
 	{
 		TextMeshProUGUI ArabicTextComp = GetComponent<TextMeshProUGUI>();
+		ArabicTextComp.text = ArabicSupport.arabicSupport.ConvertToArabic(_TextToConvertShow, EasyArabic.EasyArabicGlypher.CaseTarget.cArabic);
 	}
 
 }

@@ -2,7 +2,7 @@ using ArabicSupport;
 using Xunit;
 using static EasyArabic.EasyArabicGlypher;
 
-public class ArabicTests
+public class ArabicTests : Play
 {
     static string Codes(string s) { return string.Join(" ", System.Linq.Enumerable.Select(s, c => ((int)c).ToString("X4"))); }
 
@@ -11,15 +11,39 @@ public class ArabicTests
     {
         // kaf initial, teh medial, alef final, beh isolated (after a letter that does not join on), reversed for display
         Assert.Equal("FE8F FE8E FE98 FEDB", Codes(arabicSupport.ConvertToArabic("كتاب", CaseTarget.cArabic)));
+        Assert.Equal("FEE2 FEB8 FB7C", Codes(arabicSupport.ConvertToArabic("چشم", CaseTarget.cPersian)));
         // lam-alef ligature isolated at the start, then ain initial, beh final
         Assert.Equal("FE90 FECB FEFB", Codes(arabicSupport.ConvertToArabic("لاعب", CaseTarget.cArabic)));
         Assert.Equal("", arabicSupport.ConvertToArabic("", CaseTarget.cArabic));
+        Assert.Equal("FEAA FEE4 FEA4 FEE3", Codes(arabicSupport.ConvertToArabic("محمد", CaseTarget.cArabic)));
+    }
+
+    [Fact]
+    public void LamWithoutAlefIsShapedAndTheLetterAfterLamAlefStartsAfresh()
+    {
+        // lam medial / initial / final like any letter, with no NUL at the end
+        Assert.Equal("FE90 FEE0 FEDB", Codes(arabicSupport.ConvertToArabic("كلب", CaseTarget.cArabic)));
+        Assert.Equal("FEEA FEDF FE8D FB8A", Codes(arabicSupport.ConvertToArabic("ژاله", CaseTarget.cPersian)));
+        Assert.Equal("FEDE FB94", Codes(arabicSupport.ConvertToArabic("گل", CaseTarget.cPersian)));
+        Assert.Equal("FEDE FEE3 FEF7 FE8D", Codes(arabicSupport.ConvertToArabic("الأمل", CaseTarget.cArabic)));
+        // lam-alef final after seen / feh, then meem / hah isolated
+        Assert.Equal("FEE1 FEFC FEB3", Codes(arabicSupport.ConvertToArabic("سلام", CaseTarget.cArabic)));
+        Assert.Equal("FEA1 FEFC FED3", Codes(arabicSupport.ConvertToArabic("فلاح", CaseTarget.cArabic)));
+    }
+
+    [Fact]
+    public void TheSceneLabelShowsItsTextShaped()
+    {
+        var label = (TMPro.TextMeshProUGUI)SceneBuilder.Build().Find(typeof(TMPro.TextMeshProUGUI));
+        Assert.Equal("FE90 FECB FEFB", Codes(label.text));
     }
 
     [Fact]
     public void DigitRunsKeepTheirOrder()
     {
         Assert.Equal(" 2026\uFE8F\uFE8E\uFE98\uFEDB", arabicSupport.ConvertToArabic("كتاب 2026", CaseTarget.cArabic));
+        Assert.Equal("١٢٣", arabicSupport.ConvertToArabic("١٢٣", CaseTarget.cArabic));
+        Assert.Equal("۱۴۰۳", arabicSupport.ConvertToArabic("۱۴۰۳", CaseTarget.cPersian));
     }
 
     [Fact]

@@ -102,7 +102,8 @@ public static class SceneBuilder
         scene.PlayButton = scene.Add("PlayButton", menu, typeof(Button), typeof(ButtonClickSound)).GetComponent<ButtonClickSound>();
         scene.PlayButton.type = ButtonClickSound.ButtonSoundType.Confirm;
         scene.Add("AchievementBadge", menu, typeof(ClaimAchievementIndicator));
-        scene.Add("ArabicLabel", menu, typeof(TextMeshProUGUI), typeof(arabicTest));
+        var label = scene.Add("ArabicLabel", menu, typeof(TextMeshProUGUI), typeof(arabicTest)).GetComponent<arabicTest>();
+        typeof(arabicTest).GetField("_TextToConvertShow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(label, "لاعب");
 
         var windowTypes = new[]
         {

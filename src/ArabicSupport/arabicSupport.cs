@@ -83,9 +83,9 @@ namespace ArabicSupport {
         // is the input letter an Arabic one!
         public static bool isArabic(char c)
         {
-            // Arabic block plus both presentation-form blocks. Arabic-Indic digits fall inside the
-            // first range, so they are reversed.
-            if ((c >= 0x600 && c <= 0x6FF) ||
+            // Arabic block plus both presentation-form blocks. Arabic-Indic and Persian digits are
+            // not counted, so their runs keep their order.
+            if ((c >= 0x600 && c <= 0x6FF && !(c >= 0x660 && c <= 0x669) && !(c >= 0x6F0 && c <= 0x6F9)) ||
                 (c >= 0xFE70 && c <= 0xFEFE) ||
                 (c >= 0xFB50 && c <= 0xFDFF))
             {

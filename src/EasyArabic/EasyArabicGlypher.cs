@@ -63,8 +63,8 @@ public class EasyArabicGlypher
         nextCharacter = _Chars [nextCharIndex];
 
         // Lam followed by an alef form becomes one lam-alef ligature and the alef is skipped.
-        // CharacterCase keeps its value from the previous pass.
-        if (CurrentCharacter == Convert.ToChar (hamzahChar)) {
+        // CharacterCase keeps its value from the previous pass; any other lam is shaped below.
+        if (CurrentCharacter == Convert.ToChar (hamzahChar) && "\u0622\u0623\u0625\u0627".IndexOf (nextCharacter) >= 0) {
           if (nextCharacter.Equals (Convert.ToChar (1570))) {
             CurrentCharacter = Convert.ToChar (65269);
             currentPosition++;
@@ -151,6 +151,10 @@ public class EasyArabicGlypher
           default:
             break;
           }
+        }
+        // A lam-alef never joins the next letter, which starts a new join.
+        if (hasHamzah) {
+          NextCharacterState = STATE.sInitial;
         }
         hasHamzah = false;
         _CorrectCharsList.Add (mapGlyphs (CurrentCharacter, CharacterCase));

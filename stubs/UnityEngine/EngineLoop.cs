@@ -67,6 +67,8 @@ namespace UnityEngine
         {
             if (!component.awoken)
             {
+                // The editor validates the inspector values as the scene loads.
+                Send(component, "OnValidate");
                 component.awoken = true;
                 Send(component, "Awake");
             }

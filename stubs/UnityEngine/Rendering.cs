@@ -99,8 +99,9 @@ namespace UnityEngine.SocialPlatforms
 
 namespace TMPro
 {
-    // Stand-in for the TextMesh Pro plug-in: the text component, which arabicTest only looks up.
+    // Stand-in for the TextMesh Pro plug-in: the text component, which arabicTest writes its shaped text to.
     public class TextMeshProUGUI : UnityEngine.Behaviour
     {
+        public string text { get; set; }
     }
 }
