@@ -3,7 +3,9 @@
 //   wait SECONDS                      runs the game for that long
 //   COMMAND [ARGS]                    a DebugConsole command line
 //   TYPE MEMBER[.MEMBER...] [ARGS]    calls a public method (or reads, or with ARGS sets, a property or field) of the
-//                                     scene's component of that type, or the type's static member, and prints the value
+//                                     scene's component of that type, or the type's static member, and prints the value;
+//                                     a path steps from a GameObject to its component named by type, and an argument
+//                                     in braces is read as JSON
 // Start with --offline to make the server unreachable.
 using System;
 using System.Collections;
@@ -61,7 +63,7 @@ public static class Program
             Console.WriteLine("= " + Describe(DebugConsole.Run(line), 0));
             return;
         }
-        var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == words[0]);
+        var type = TypeNamed(words[0]);
         // Not a component of the scene: a plain object (such as a shop transaction) is made new; else the type's statics.
         object target = scene.Find(type) ?? (typeof(Component).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null ? null : Activator.CreateInstance(type));
         var path = words[1].Split('.');
@@ -113,6 +115,10 @@ public static class Program
         {
             value = ((IEnumerable)target).Cast<object>().ElementAt(index);
         }
+        else if (target is GameObject && type.GetProperty(name) == null)
+        {
+            value = ((GameObject)target).GetComponent(TypeNamed(name));
+        }
         else
         {
             var flags = BindingFlags.Public | BindingFlags.Static | (target == null ? 0 : BindingFlags.Instance);
@@ -121,6 +127,11 @@ public static class Program
         }
         type = value == null ? typeof(object) : value.GetType();
         return value;
+    }
+
+    static Type TypeNamed(string name)
+    {
+        return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == name);
     }
 
     static object Convert(Scene scene, string text, Type type)
@@ -133,7 +144,8 @@ public static class Program
             return new Vector3(p[0], p[1], p.Length > 2 ? p[2] : 0);
         }
         if (typeof(BaseItem).IsAssignableFrom(type)) return ShopManager.instance.AllItemsDictionary[text];
-        if (typeof(Component).IsAssignableFrom(type)) return scene.Find(AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == text));
+        if (typeof(Component).IsAssignableFrom(type)) return scene.Find(TypeNamed(text));
+        if (text.StartsWith("{")) return Newtonsoft.Json.JsonConvert.DeserializeObject(text, type);
         return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 

@@ -129,7 +129,8 @@ public static class SceneBuilder
         scene.CoinAddBinder = coins.GetComponent<CoinAddBinder>();
         scene.CoinAddBinder.prefab = coin.transform;
         scene.CoinAddBinder.positionDispersion = new Vector3(200, 200, 0);
-        scene.CoinAddBinder.CoinAddBindingInfo.MemberName = "CoinsChange";
+        scene.CoinAddBinder.Context = scene.MainMenu;
+        scene.CoinAddBinder.CoinAddBindingInfo.MemberName = "Inventory.CoinsChange";
         var star = scene.Add("Star", null);
         var boosters = scene.Add("BoosterBank", canvas, typeof(ParticleSystem), typeof(BoosterParticlesSpawner));
         boosters.transform.position = new Vector3(100, 1800, 0);
@@ -158,8 +159,6 @@ public static class SceneBuilder
         {
             go.SetActive(true);
         }
-        // The binder's context is the player's inventory, once the player is in.
-        UserProfileManager.instance.OnCurrentUserInitialize += user => scene.CoinAddBinder.SetContext(user.Inventory);
         return scene;
     }
 }

@@ -78,7 +78,21 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Runs the routine to its next yield; one that throws is logged and stops, as the engine does.</summary>
         internal void Step()
+        {
+            try
+            {
+                Advance();
+            }
+            catch (System.Exception e)
+            {
+                done = true;
+                Debug.LogError(e.ToString());
+            }
+        }
+
+        void Advance()
         {
             while (routines.Count > 0)
             {

@@ -38,7 +38,17 @@ namespace UnityEngine
                     Send(behaviour, method);
             var due = later;
             later = new List<Action>();
-            foreach (var action in due) action();
+            foreach (var action in due)
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e.ToString());
+                }
+            }
             foreach (var behaviour in live.Where(b => b != null && b.gameObject.activeInHierarchy))
             {
                 foreach (var coroutine in behaviour.coroutines.ToList())
