@@ -26,8 +26,8 @@ public class LoginManager : Singleton<LoginManager>
     private void OnLogin(LoginResult result)
     {
         OfflineManager.OfflineMode = false;
-        UserProfileManager.instance.Load(result);
         InitDataManager.instance.Load(result.InfoResultPayload.TitleData[InitDataManager.TitleDataKey]);
+        UserProfileManager.instance.Load(result);
         if (OnLoginSuccess != null)
         {
             OnLoginSuccess();

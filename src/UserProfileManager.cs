@@ -7,8 +7,9 @@ using PlayFab.Json;
 using UnityEngine;
 
 /// <summary>
-/// The current player, built from the server's user data at login or, offline, from the copy kept in PlayerPrefs.
-/// Settings changes are kept with the profile, in PlayerPrefs and (online) in the server's user data.
+/// The current player, built from the server's user data at login (a new player from the init data's settings) or,
+/// offline, from the copy kept in PlayerPrefs. Settings and inventory changes are kept with the profile, in PlayerPrefs
+/// and (online) in the server's user data.
 /// </summary>
 public class UserProfileManager : Singleton<UserProfileManager>
 {
@@ -24,7 +25,7 @@ public class UserProfileManager : Singleton<UserProfileManager>
         UserDataRecord record;
         var profile = info.UserData.TryGetValue(UserDataKey, out record)
             ? PlayFabSimpleJson.DeserializeObject<UserProfile>(record.Value)
-            : new UserProfile();
+            : new UserProfile { Settings = InitDataManager.instance.initData.newPlayerSettings };
         int coins, energy;
         info.UserVirtualCurrency.TryGetValue("cc", out coins);
         info.UserVirtualCurrency.TryGetValue("EN", out energy);

@@ -1,6 +1,7 @@
 // Stand-in for the PlayFab client SDK and the game's server (not here): an in-process server whose state (title data,
 // catalogs, stores, players, coupons, cloud functions) is read at the first login from the data file that
-// PlayFabSettings.DataFile names, and kept while the program runs. The server does its work when called and the
+// PlayFabSettings.DataFile names (made from the shipped PlayFab/server.json when it does not exist), and written back
+// to it after each call that changes it. The server does its work when called and the
 // callback comes on a later frame, as the real client's does; PlayFabSettings.Unreachable makes every call fail with
 // ServiceUnavailable.
 using System;
@@ -16,7 +17,7 @@ namespace PlayFab
 {
     public static class PlayFabSettings
     {
-        public static string DataFile = Environment.GetEnvironmentVariable("PLAYFAB_DATA") ?? Path.Combine(AppContext.BaseDirectory, "PlayFab", "server.json");
+        public static string DataFile = Environment.GetEnvironmentVariable("PLAYFAB_DATA") ?? Path.Combine(Path.GetTempPath(), "scene-server.json");
         public static bool Unreachable = Environment.GetEnvironmentVariable("PLAYFAB_UNREACHABLE") == "1";
     }
 
@@ -46,6 +47,7 @@ namespace PlayFab
 
         /// <summary>Read from the data file at the first login, then kept (and changed) for the program's life.</summary>
         internal static ServerData server;
+        static string written;
         static ServerPlayer player;
 
         /// <summary>The player events written in this session.</summary>
@@ -63,6 +65,8 @@ namespace PlayFab
             {
                 if (PlayFabSettings.Unreachable) throw new PlayFabException(PlayFabErrorCode.ServiceUnavailable, "The server cannot be reached");
                 result = work();
+                var state = JsonConvert.SerializeObject(server, Formatting.Indented);
+                if (server != null && state != written) File.WriteAllText(PlayFabSettings.DataFile, written = state);
             }
             catch (PlayFabException e)
             {
@@ -143,7 +147,11 @@ namespace PlayFab
         {
             Answer("LoginWithCustomID " + request.CustomId, () =>
             {
-                if (server == null) server = JsonConvert.DeserializeObject<ServerData>(File.ReadAllText(PlayFabSettings.DataFile));
+                if (server == null)
+                {
+                    if (!File.Exists(PlayFabSettings.DataFile)) File.Copy(Path.Combine(AppContext.BaseDirectory, "PlayFab", "server.json"), PlayFabSettings.DataFile);
+                    server = JsonConvert.DeserializeObject<ServerData>(written = File.ReadAllText(PlayFabSettings.DataFile));
+                }
                 player = server.Players.FirstOrDefault(p => p.CustomId == request.CustomId);
                 var created = player == null;
                 if (created)

@@ -71,7 +71,7 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceModel { get { return "Stand-in device"; } }
-        public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
+        public static string deviceUniqueIdentifier { get { return Environment.GetEnvironmentVariable("DEVICE_ID") ?? "stand-in-device"; } }
         public static int systemMemorySize { get { return 4096; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }

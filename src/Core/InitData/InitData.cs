@@ -11,5 +11,7 @@ namespace Core.InitData
         public ArenaConfig arenaData;
         public List<TrickData> tricksData = new List<TrickData>();
         public List<PromotionConfig> promotions = new List<PromotionConfig>();
+        /// <summary>A new player's settings: the free items equipped, sound and music on.</summary>
+        public Assets.Scripts.User.UserProfileSettings newPlayerSettings;
     }
 }
