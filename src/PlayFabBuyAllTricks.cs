@@ -1,9 +1,9 @@
 /// <summary>
 /// Buys every trick at once for the given coin price through the server's BuyAllTricks function; Status 0 is success.
 /// </summary>
-public class PlayFabBuyAllTricks : PlayFabCloudRequest<PlayFabBuyTrick.Response>
+public class PlayFabBuyAllTricks : PlayFabBuyTrick
 {
-    public PlayFabBuyAllTricks(int price) : base("BuyAllTricks", new { Price = price }, new PlayFabBuyTrick.Response { Status = 1 })
+    public PlayFabBuyAllTricks(int price) : base("BuyAllTricks", new { Price = price })
     {
     }
 }

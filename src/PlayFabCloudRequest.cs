@@ -24,11 +24,19 @@ public class PlayFabCloudRequest<T>
     {
         var request = new ExecuteCloudScriptRequest { FunctionName = functionName, FunctionParameter = parameter };
         PlayFabClientAPI.ExecuteCloudScript(request,
-            result => callback(PlayFabSimpleJson.DeserializeObject<T>(PlayFabSimpleJson.SerializeObject(result.FunctionResult))),
+            result => callback(Received(PlayFabSimpleJson.DeserializeObject<T>(PlayFabSimpleJson.SerializeObject(result.FunctionResult)))),
             error =>
             {
                 PlayFabCalls.OnPlayFabCallbackError(error);
                 callback(failed);
             });
+    }
+
+    /// <summary>
+    /// What the game takes from the function's answer before the callback gets it.
+    /// </summary>
+    protected virtual T Received(T response)
+    {
+        return response;
     }
 }

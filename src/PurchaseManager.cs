@@ -1,9 +1,12 @@
 using System;
 using System.Linq;
 using Assets.Scripts.Items;
+using PlayFab;
+using PlayFab.ClientModels;
 
 /// <summary>
-/// Real-money purchases through the app store's billing. Currency packs learn their store prices once the catalog is in.
+/// Real-money purchases through the app store's billing, granted by the server's receipt check. Currency packs learn
+/// their store prices once the catalog is in.
 /// </summary>
 public class PurchaseManager : Singleton<PurchaseManager>
 {
@@ -27,15 +30,25 @@ public class PurchaseManager : Singleton<PurchaseManager>
     public void PurchaseProduct(BaseItem item, Action onSuccess, Action onFail)
     {
         AnalyticsManager.LogTransactionStart(item, VersionInfo.Platfrom);
-        Billing.Purchase(item.ItemId, paid =>
+        Billing.Purchase(item.ItemId, receipt =>
         {
-            if (!paid)
+            if (receipt == null)
             {
                 onFail();
                 return;
             }
             AnalyticsManager.LogTransaction(item.ItemId, item.RMPrice, "USD", Guid.NewGuid().ToString("N"));
-            onSuccess();
+            // The server checks the store's receipt and grants the pack, which the game then adds.
+            var request = new ValidateGooglePlayPurchaseRequest { ReceiptJson = receipt };
+            PlayFabClientAPI.ValidateGooglePlayPurchase(request, result =>
+            {
+                ShopManager.AddItemInstances(result.Fulfillments.SelectMany(f => f.FulfilledItems), false);
+                onSuccess();
+            }, error =>
+            {
+                PlayFabCalls.OnPlayFabCallbackError(error);
+                onFail();
+            });
         });
     }
 }

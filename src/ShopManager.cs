@@ -143,17 +143,18 @@ public class ShopManager : Singleton<ShopManager>
         AllItemsDictionary[settings.Hat].Selected = true;
         AllItemsDictionary[settings.Ball].Selected = true;
         AllItemsDictionary[settings.Location].Selected = true;
-        // The player's server inventory is owned, and tricks follow the level, once catalog and player are both in.
+        // Once catalog and player are both in, tricks follow the level, then the player's inventory (bought tricks
+        // included) is owned.
+        UnlockTricks();
         foreach (var instance in profile.Inventory.Items)
         {
             AllItemsDictionary[instance.ItemId].Owned = true;
         }
-        UnlockTricks();
     }
 
     /// <summary>
-    /// Trick ownership comes only from player level, never from purchases. A trick with no entry in
-    /// tricksData keeps whatever Owned value it already had.
+    /// Trick ownership follows the player level; bought tricks are marked owned from the inventory
+    /// after this. A trick with no entry in tricksData keeps whatever Owned value it already had.
     /// </summary>
     public void UnlockTricks()
     {

@@ -59,6 +59,13 @@ public class UserProfileManager : Singleton<UserProfileManager>
         {
             hint.OnBindingUpdate += message => Save();
         }
+        profile.Inventory.OnBindingUpdate += message =>
+        {
+            if (message.Name != "CoinsChange")
+            {
+                Save();
+            }
+        };
         Save();
     }
 

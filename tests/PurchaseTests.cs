@@ -14,7 +14,7 @@ public class PurchaseTests : Play
         string outcome = "pending";
         var transaction = new ShopManager.Transaction { onSuccess = t => outcome = "bought", onFail = t => outcome = "failed" };
         transaction.Buy(Item(id));
-        EngineLoop.Step();
+        EngineLoop.Run(0.1f);
         return outcome;
     }
 
@@ -31,7 +31,28 @@ public class PurchaseTests : Play
         Assert.Equal(new[] { "event category=Transaction_VC action=ItemBought label=hat_cap value=100" }, Bought);
         Assert.Equal("shop_cap", Scene.PlayerAnimator.Triggers.Last());
         Assert.Contains(AudioSource.Played, l => l.Contains("HUD_Buy"));
+    }
+
+    [Fact]
+    public void BoughtTricksAreOwnedAndPaidForAtThisAndTheNextStarts()
+    {
+        ServerData(data => data["Players"][0]["VirtualCurrency"]["cc"] = 1000);
+        Start();
         Assert.Equal("bought", Buy("trick_heel"));
+        Assert.Equal(700, Coins);
+        Assert.True(Item("trick_heel").Owned);
+        foreach (var online in new[] { true, false })
+        {
+            PlayFab.PlayFabClientAPI.server = null;
+            Start(online);
+            Assert.True(Item("trick_heel").Owned);
+            Assert.Equal(700, Coins);
+        }
+        Start();
+        Assert.Equal("bought", Buy("all_tricks"));
+        Assert.Equal(100, Coins);
+        Assert.True(Item("trick_neck").Owned && Item("all_tricks").Owned);
+        Assert.Equal("failed", Buy("location_stadium"));
     }
 
     [Fact]
@@ -62,13 +83,13 @@ public class PurchaseTests : Play
     }
 
     [Fact]
-    public void ABundleCountsOnlyTheBundleAsBought()
+    public void APromotedBundleCostsItsPromoPriceAndCountsOnlyTheBundleAsBought()
     {
         Start();
         Assert.Equal("bought", Buy("bundle_starter"));
-        Assert.Equal(280, Coins);
+        Assert.Equal(350, Coins);
         Assert.True(Item("shoes_pro").Owned && Item("shirt_red").Owned);
-        Assert.Equal(new[] { "event category=Transaction_VC action=ItemBought label=bundle_starter value=220" }, Bought);
+        Assert.Equal(new[] { "event category=Transaction_VC action=ItemBought label=bundle_starter value=150" }, Bought);
     }
 
     [Fact]
@@ -78,6 +99,8 @@ public class PurchaseTests : Play
         Assert.Equal("failed", Buy("coins_small"));
         Billing.approvePurchases = true;
         Assert.Equal("bought", Buy("coins_small"));
+        Assert.Equal(1000, Coins);
+        Assert.True(Item("coins_small").Owned);
     }
 
     [Fact]

@@ -24,7 +24,7 @@ namespace PlayFab.ClientModels
     public class UpdateUserTitleDisplayNameRequest { public string DisplayName; }
     public class UpdateUserTitleDisplayNameResult { public string DisplayName; }
 
-    public class CatalogItemBundleInfo { public List<string> BundledItems; }
+    public class CatalogItemBundleInfo { public List<string> BundledItems; public Dictionary<string, uint> BundledVirtualCurrencies; }
 
     public class CatalogItem
     {
@@ -50,6 +50,10 @@ namespace PlayFab.ClientModels
     public class PurchaseItemRequest { public string CatalogVersion; public string StoreId; public string ItemId; public string VirtualCurrency; public int Price; }
     public class PurchaseItemResult { public List<ItemInstance> Items; }
 
+    public class ValidateGooglePlayPurchaseRequest { public string ReceiptJson; }
+    public class ValidateGooglePlayPurchaseResult { public List<PurchaseReceiptFulfillment> Fulfillments; }
+    public class PurchaseReceiptFulfillment { public List<ItemInstance> FulfilledItems; }
+
     public class RedeemCouponRequest { public string CatalogVersion; public string CouponCode; }
     public class RedeemCouponResult { public List<ItemInstance> GrantedItems; }
 
@@ -73,7 +77,8 @@ namespace PlayFab
     public enum PlayFabErrorCode
     {
         ServiceUnavailable, DownstreamServiceUnavailable, NotAuthenticated, AccountNotFound, InvalidParams, CatalogNotFound,
-        StoreNotFound, ItemNotFound, WrongPrice, InsufficientFunds, CouponCodeNotFound, CouponAlreadyRedeemed, CloudScriptNotFound
+        StoreNotFound, ItemNotFound, WrongPrice, InsufficientFunds, CouponCodeNotFound, CouponAlreadyRedeemed, CloudScriptNotFound,
+        InvalidReceipt
     }
 
     public class PlayFabError

@@ -107,7 +107,14 @@ namespace PlayFab
                 if (item == null) throw new PlayFabException(PlayFabErrorCode.ItemNotFound, "No item " + id);
                 Player.Inventory.Add(id);
                 granted.Add(new ItemInstance { ItemId = id, ItemClass = item.ItemClass, CatalogVersion = version, ItemInstanceId = Guid.NewGuid().ToString("N") });
-                if (item.Bundle != null) granted.AddRange(Grant(item.Bundle.BundledItems, version));
+                if (item.Bundle == null) continue;
+                granted.AddRange(Grant(item.Bundle.BundledItems ?? new List<string>(), version));
+                foreach (var currency in item.Bundle.BundledVirtualCurrencies ?? new Dictionary<string, uint>())
+                {
+                    int balance;
+                    Player.VirtualCurrency.TryGetValue(currency.Key, out balance);
+                    Player.VirtualCurrency[currency.Key] = balance + (int)currency.Value;
+                }
             }
             return granted;
         }
@@ -221,6 +228,17 @@ namespace PlayFab
             }, resultCallback, errorCallback);
         }
 
+        /// <summary>The app store's receipt check: a receipt the store issued grants its product (and what it bundles) once.</summary>
+        public static void ValidateGooglePlayPurchase(ValidateGooglePlayPurchaseRequest request, Action<ValidateGooglePlayPurchaseResult> resultCallback, Action<PlayFabError> errorCallback)
+        {
+            Answer("ValidateGooglePlayPurchase " + request.ReceiptJson, () =>
+            {
+                if (!Billing.Redeem(request.ReceiptJson)) throw new PlayFabException(PlayFabErrorCode.InvalidReceipt, "The store issued no such receipt");
+                var items = Grant(new[] { (string)JObject.Parse(request.ReceiptJson)["productId"] }, server.Catalogs.Keys.First());
+                return new ValidateGooglePlayPurchaseResult { Fulfillments = new List<PurchaseReceiptFulfillment> { new PurchaseReceiptFulfillment { FulfilledItems = items } } };
+            }, resultCallback, errorCallback);
+        }
+
         public static void RedeemCoupon(RedeemCouponRequest request, Action<RedeemCouponResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Answer("RedeemCoupon " + request.CouponCode, () =>
@@ -296,8 +314,9 @@ namespace PlayFab
                     Pay(StorePrice("basic", itemId));
                     return new { Status = 0, Items = Grant(new[] { itemId }, catalog) };
                 case "BuyAllTricks":
-                    Pay((int)args["Price"]);
-                    return new { Status = 0, Items = Grant(Catalog(catalog).Where(i => i.ItemClass == "Trick" && i.Bundle == null && !Player.Inventory.Contains(i.ItemId)).Select(i => i.ItemId).ToList(), catalog) };
+                    var allTricks = Catalog(catalog).First(i => i.ItemClass == "Trick" && i.Bundle != null).ItemId;
+                    Pay(StorePrice("basic", allTricks));
+                    return new { Status = 0, Items = Grant(new[] { allTricks }, catalog) };
                 case "RedeemCoupon":
                     List<string> items;
                     var code = (string)args["Code"];

@@ -72,24 +72,38 @@ public class UnityReplayKit
     public void StopRecording() { if (Stopped != null) Stopped(); }
 }
 
-/// <summary>The app store's billing: it lists its products' prices, and answers every purchase unpaid. Only a test's
-/// own call (approvePurchases, internal to the stand-in and the tests) makes it pay.</summary>
+/// <summary>The app store's billing: it lists the prices of its own products (Plugins/billing.json), and answers every
+/// purchase unpaid. Only a test's own call (approvePurchases, internal to the stand-in and the tests) makes it pay; a
+/// paid purchase gives a receipt, which the game's server checks with the store (Redeem) once.</summary>
 public static class Billing
 {
     internal static bool approvePurchases;
+    static readonly HashSet<string> receipts = new HashSet<string>();
+
+    static Dictionary<string, string> Products
+    {
+        get { return Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Plugins", "billing.json"))); }
+    }
 
     public static void FetchPrices(IEnumerable<string> productIds, Action<Dictionary<string, string>> onPrices)
     {
-        var ids = productIds.ToList();
-        EngineLoop.Later(() => onPrices(ids.ToDictionary(id => id, id => "$0.99")));
+        var products = Products;
+        var prices = productIds.Where(products.ContainsKey).ToDictionary(id => id, id => products[id]);
+        EngineLoop.Later(() => onPrices(prices));
     }
 
-    public static void Purchase(string productId, Action<bool> onResult)
+    /// <summary>Answers the purchase's receipt, or null when it was not paid.</summary>
+    public static void Purchase(string productId, Action<string> onResult)
     {
-        Console.WriteLine("[Billing] purchase {0}: {1}", productId, approvePurchases ? "paid" : "unpaid");
-        var paid = approvePurchases;
-        EngineLoop.Later(() => onResult(paid));
+        var paid = approvePurchases && Products.ContainsKey(productId);
+        Console.WriteLine("[Billing] purchase {0}: {1}", productId, paid ? "paid" : "unpaid");
+        var receipt = paid ? Newtonsoft.Json.JsonConvert.SerializeObject(new { orderId = Guid.NewGuid().ToString("N"), productId = productId }) : null;
+        if (paid) receipts.Add(receipt);
+        EngineLoop.Later(() => onResult(receipt));
     }
+
+    /// <summary>The store's answer to a receipt check: true once for a receipt it issued.</summary>
+    internal static bool Redeem(string receipt) { return receipt != null && receipts.Remove(receipt); }
 }
 
 /// <summary>The in-game console: commands by name; a typed line is split on spaces, args[0] being the command.</summary>

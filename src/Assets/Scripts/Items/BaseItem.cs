@@ -74,7 +74,7 @@ namespace Assets.Scripts.Items
         {
             /// <summary>
             /// Boosters take their type from the custom data, a trick bundle is the all-tricks item, currency packs are
-            /// bought with real money; the rest are plain items. Items tagged "exclusive" are exclusive.
+            /// bought with real money and bring the coins they bundle; the rest are plain items. Items tagged "exclusive" are exclusive.
             /// </summary>
             public static BaseItem CreateItem(CatalogItem catalogItem)
             {
@@ -90,7 +90,12 @@ namespace Assets.Scripts.Items
                 }
                 else if (itemClass == ItemClass.Currency)
                 {
-                    item = new HCItem();
+                    uint coins = 0;
+                    if (catalogItem.Bundle != null && catalogItem.Bundle.BundledVirtualCurrencies != null)
+                    {
+                        catalogItem.Bundle.BundledVirtualCurrencies.TryGetValue("cc", out coins);
+                    }
+                    item = new HCItem { Coins = (int)coins };
                 }
                 else
                 {

@@ -5,6 +5,9 @@ namespace Assets.Scripts.Items
     /// </summary>
     public class HCItem : BaseItem
     {
+        /// <summary>The coins the pack's catalog entry bundles.</summary>
+        public int Coins;
+
         private bool priceLoaded;
 
         public bool PriceLoaded

@@ -41,7 +41,8 @@ namespace Assets.Scripts.User
         }
 
         /// <summary>
-        /// Marks the item owned; a bought item also costs its coin price and is recorded as bought.
+        /// Marks the item owned; a bought item also costs its coin price and is recorded as bought. A coin pack brings
+        /// the coins its catalog entry bundles.
         /// </summary>
         public void AddItem(BaseItem item, ItemInstance instance, bool bought)
         {
@@ -49,6 +50,12 @@ namespace Assets.Scripts.User
             if (!Items.Any(i => i.ItemInstanceId == instance.ItemInstanceId))
             {
                 Items.Add(instance);
+                NotifyProperty("Items", Items);
+            }
+            var pack = item as HCItem;
+            if (pack != null)
+            {
+                Coins += pack.Coins;
             }
             if (bought)
             {
