@@ -1,9 +1,12 @@
 using System;
 using System.Collections;
+using Assets.Scripts.Managers;
+using PlayFab;
+using PlayFab.ClientModels;
 using UnityEngine;
 
 /// <summary>
-/// The gameplay's hooks for the menus and the overlay: the kick context, starting, pausing and resuming the play, and
+/// The gameplay's hooks for the menus and the overlay: the kick context, starting (and paying for), pausing and resuming the play, and
 /// a notice for every point collected.
 /// </summary>
 public class GameController : Singleton<GameController>
@@ -24,8 +27,22 @@ public class GameController : Singleton<GameController>
         };
     }
 
+    /// <summary>
+    /// Starts the round; while energy is active the round costs its energy, on the server too when online.
+    /// </summary>
     public void StartKicking()
     {
+        var inventory = UserProfileManager.instance.CurrentUser.Inventory;
+        if (inventory.EnergyActive)
+        {
+            var cost = InitDataManager.instance.initData.gameConfig.EnergyGameCost;
+            inventory.Energy -= cost;
+            if (!OfflineManager.OfflineMode)
+            {
+                var request = new SubtractUserVirtualCurrencyRequest { VirtualCurrency = "EN", Amount = cost };
+                PlayFabClientAPI.SubtractUserVirtualCurrency(request, null, PlayFabCalls.OnPlayFabCallbackError);
+            }
+        }
         Debug.Log("Kicking started");
     }
 

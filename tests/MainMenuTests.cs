@@ -11,18 +11,33 @@ public class MainMenuTests : Play
     static bool Showing<T>() where T : Window { return WindowManager.instance.GetWindow<T>().gameObject.activeSelf; }
 
     [Fact]
-    public void PlayChecksEnergyThenGoesToTheStateForThePlayer()
+    public void ARoundCostsItsEnergyUntilTheRefillWindowAndTheNextStartKeepsIt()
     {
+        ServerData(data => data["TitleData"]["InitData"]["gameConfig"]["EnergyGameCost"] = 2);
         Start();
-        var user = UserProfileManager.instance.CurrentUser;
-        user.Inventory.Energy = 0;
+        Scene.MainMenu.PlayButtonOnClick();
+        Assert.Equal(GameStateType.PlayingGameplay, GameStateManager.Current.Type);
+        Assert.True(Scene.PlayingGameplay.gameObject.activeSelf);
+        Assert.False(Scene.MainMenu.gameObject.activeSelf);
+        Assert.Equal(1, Scene.MainMenu.Inventory.Energy);
+
+        GameStateManager.GoToState(GameStateType.MainMenu);
         AudioSource.Played.Clear();
         Scene.MainMenu.PlayButtonOnClick();
         Assert.True(Showing<WindowRefillEnergy>());
         Assert.Contains(AudioSource.Played, l => l.Contains("HUD_EnergyDepleted"));
         Assert.Equal(GameStateType.MainMenu, GameStateManager.Current.Type);
 
-        user.Inventory.Energy = 1;
+        PlayFab.PlayFabClientAPI.server = null;
+        Start();
+        Assert.Equal(1, Scene.MainMenu.Inventory.Energy);
+    }
+
+    [Fact]
+    public void PlayWaitsForTheLevelUpWindowThenAnExperiencedPlayerStartsFromThePreGameView()
+    {
+        Start();
+        var user = UserProfileManager.instance.CurrentUser;
         WindowManager.instance.GetWindow<WindowLevelUp>().InitializeAndShow(4);
         Scene.MainMenu.PlayButtonOnClick();
         Assert.Equal(GameStateType.MainMenu, GameStateManager.Current.Type);
@@ -31,11 +46,14 @@ public class MainMenuTests : Play
         user.Data.Level = 5;
         Scene.MainMenu.PlayButtonOnClick();
         Assert.Equal(GameStateType.BeforePlayingGameplay, GameStateManager.Current.Type);
-        user.Data.Level = 4;
-        Scene.MainMenu.PlayButtonOnClick();
+        var preGame = (BeforePlayingGameplayUI)Scene.Find(typeof(BeforePlayingGameplayUI));
+        Assert.True(preGame.gameObject.activeSelf);
+        Assert.False(Scene.MainMenu.gameObject.activeSelf || Scene.PlayingGameplay.gameObject.activeSelf);
+        preGame.StartButtonOnClick();
         Assert.Equal(GameStateType.PlayingGameplay, GameStateManager.Current.Type);
         Assert.True(Scene.PlayingGameplay.gameObject.activeSelf);
-        Assert.False(Scene.MainMenu.gameObject.activeSelf);
+        Assert.False(preGame.gameObject.activeSelf);
+        Assert.Equal(2, user.Inventory.Energy);
     }
 
     [Fact]

@@ -122,6 +122,7 @@ public static class SceneBuilder
         scene.PlayingGameplay = playing.GetComponent<PlayingGameplayUI>();
         scene.PlayingGameplay.PerfectText = scene.Add("PerfectText", playing, typeof(RectTransform), typeof(PerfectText)).GetComponent<PerfectText>();
         scene.Add("Tutorial", canvas, typeof(RectTransform), typeof(TutorialManager));
+        var beforePlaying = scene.Add("BeforePlayingGameplay", canvas, typeof(RectTransform), typeof(BeforePlayingGameplayUI));
 
         var coin = scene.Add("Coin", null);
         var coins = scene.Add("CoinCounter", canvas, typeof(CoinAddBinder));
@@ -144,14 +145,17 @@ public static class SceneBuilder
         menuState.View = menu;
         var playingState = scene.Add("PlayingState", null, typeof(ViewState)).GetComponent<ViewState>();
         playingState.View = playing;
+        var beforePlayingState = scene.Add("BeforePlayingState", null, typeof(ViewState)).GetComponent<ViewState>();
+        beforePlayingState.View = beforePlaying;
         managers.GetComponent<GameStateManager>().States = new[]
         {
             new GameStateItem { Type = GameStateType.MainMenu, State = menuState },
+            new GameStateItem { Type = GameStateType.BeforePlayingGameplay, State = beforePlayingState },
             new GameStateItem { Type = GameStateType.PlayingGameplay, State = playingState }
         };
 
-        // Children are active in the scene except the windows and the in-play overlay; then the roots wake, in order.
-        foreach (var go in scene.Objects.Where(o => o.transform.parent != null && o.GetComponent<Window>() == null && o != playing))
+        // Children are active in the scene except the windows and the pre-game and in-play views; then the roots wake, in order.
+        foreach (var go in scene.Objects.Where(o => o.transform.parent != null && o.GetComponent<Window>() == null && o != playing && o != beforePlaying))
         {
             go.SetActive(true);
         }

@@ -54,6 +54,9 @@ namespace PlayFab.ClientModels
     public class ValidateGooglePlayPurchaseResult { public List<PurchaseReceiptFulfillment> Fulfillments; }
     public class PurchaseReceiptFulfillment { public List<ItemInstance> FulfilledItems; }
 
+    public class SubtractUserVirtualCurrencyRequest { public string VirtualCurrency; public int Amount; }
+    public class ModifyUserVirtualCurrencyResult { public string VirtualCurrency; public int Balance; }
+
     public class RedeemCouponRequest { public string CatalogVersion; public string CouponCode; }
     public class RedeemCouponResult { public List<ItemInstance> GrantedItems; }
 

@@ -239,6 +239,17 @@ namespace PlayFab
             }, resultCallback, errorCallback);
         }
 
+        public static void SubtractUserVirtualCurrency(SubtractUserVirtualCurrencyRequest request, Action<ModifyUserVirtualCurrencyResult> resultCallback, Action<PlayFabError> errorCallback)
+        {
+            Answer(string.Format("SubtractUserVirtualCurrency {0} {1}", request.Amount, request.VirtualCurrency), () =>
+            {
+                int balance;
+                Player.VirtualCurrency.TryGetValue(request.VirtualCurrency, out balance);
+                Player.VirtualCurrency[request.VirtualCurrency] = balance - request.Amount;
+                return new ModifyUserVirtualCurrencyResult { VirtualCurrency = request.VirtualCurrency, Balance = balance - request.Amount };
+            }, resultCallback, errorCallback);
+        }
+
         public static void RedeemCoupon(RedeemCouponRequest request, Action<RedeemCouponResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Answer("RedeemCoupon " + request.CouponCode, () =>
