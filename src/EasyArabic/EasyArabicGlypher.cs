@@ -63,7 +63,8 @@ public class EasyArabicGlypher
         nextCharacter = _Chars [nextCharIndex];
 
         // Lam followed by an alef form becomes one lam-alef ligature and the alef is skipped.
-        // CharacterCase keeps its value from the previous pass; any other lam is shaped below.
+        // The ligature takes the case chosen for the letter before it (the glyph table's ligature rows
+        // are laid out for that); any other lam is shaped below like every letter.
         if (CurrentCharacter == Convert.ToChar (hamzahChar) && "\u0622\u0623\u0625\u0627".IndexOf (nextCharacter) >= 0) {
           if (nextCharacter.Equals (Convert.ToChar (1570))) {
             CurrentCharacter = Convert.ToChar (65269);
