@@ -29,6 +29,9 @@ public class ArabicTests : Play
         // lam-alef final after seen / feh, then meem / hah isolated
         Assert.Equal("FEE1 FEFC FEB3", Codes(arabicSupport.ConvertToArabic("سلام", CaseTarget.cArabic)));
         Assert.Equal("FEA1 FEFC FED3", Codes(arabicSupport.ConvertToArabic("فلاح", CaseTarget.cArabic)));
+        // a word ending in lam-alef ends there, with no NUL
+        Assert.Equal("FEFB", Codes(arabicSupport.ConvertToArabic("لا", CaseTarget.cArabic)));
+        Assert.Equal("FEFC FEB3", Codes(arabicSupport.ConvertToArabic("سلا", CaseTarget.cArabic)));
     }
 
     [Fact]

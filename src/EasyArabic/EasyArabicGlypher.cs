@@ -83,6 +83,10 @@ public class EasyArabicGlypher
             currentPosition++;
             hasHamzah = true;
           }
+          // An alef at the end of the text ends it, as the other branches do.
+          if (currentPosition + 1 == _Chars.Count || _Chars [currentPosition + 1] == 0) {
+            CurrentState = STATE.sFinal;
+          }
         } else {
           switch (CurrentState) {
           case STATE.sInitial:
