@@ -32,6 +32,11 @@ public class ArabicTests : Play
         // a word ending in lam-alef ends there, with no NUL
         Assert.Equal("FEFB", Codes(arabicSupport.ConvertToArabic("لا", CaseTarget.cArabic)));
         Assert.Equal("FEFC FEB3", Codes(arabicSupport.ConvertToArabic("سلا", CaseTarget.cArabic)));
+        // a lam-alef that begins a word after a space is isolated, not joined to the space
+        Assert.Equal("FE90 FECB FEFB 0020 FE90 FEE0 FEDB", Codes(arabicSupport.ConvertToArabic("كلب لاعب", CaseTarget.cArabic)));
+        Assert.Equal("FEFB 0020 FEFB", Codes(arabicSupport.ConvertToArabic("لا لا", CaseTarget.cArabic)));
+        Assert.Equal("FE90 FECB FEFB 0020 FEDE FEC0 FED3 FE83", Codes(arabicSupport.ConvertToArabic("أفضل لاعب", CaseTarget.cArabic)));
+        Assert.Equal("FEE2 FEDC FEF4 FEE0 FECB 0020 FEE1 FEFC FEB3", Codes(arabicSupport.ConvertToArabic("سلام عليكم", CaseTarget.cArabic)));
     }
 
     [Fact]

@@ -4,14 +4,15 @@
 //   COMMAND [ARGS]                    a DebugConsole command line
 //   TYPE MEMBER[.MEMBER...] [ARGS]    calls a public method (or reads, or with ARGS sets, a property or field) of the
 //                                     scene's component of that type, or the type's static member, and prints the value;
-//                                     a path steps from a GameObject to its component named by type, and an argument
-//                                     in braces is read as JSON
+//                                     a path steps from a GameObject to its component named by type, an argument in
+//                                     double quotes is one argument, and an argument in braces is read as JSON
 // Start with --offline to make the server unreachable.
 using System;
 using System.Collections;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Assets.Scripts.Items;
 using PlayFab;
 using UnityEngine;
@@ -52,7 +53,8 @@ public static class Program
 
     static void Run(Scene scene, string line)
     {
-        var words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        // An argument in double quotes is one argument, without the quotes.
+        var words = Regex.Matches(line, "\"([^\"]*)\"(?!\\S)|\\S+").Cast<Match>().Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
         if (words[0] == "wait")
         {
             EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture), Frame);

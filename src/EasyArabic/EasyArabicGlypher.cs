@@ -103,7 +103,7 @@ public class EasyArabicGlypher
               CharacterCase = CASE.ccIsolated;
               NextCharacterState = STATE.sInitial;
             } else if (CurrentCharacter == ' ') {
-              CharacterCase = CASE.ccInitial;
+              CharacterCase = CASE.ccIsolated;
               NextCharacterState = STATE.sInitial;
                 }
                 // charcter is harakat
