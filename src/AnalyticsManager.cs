@@ -307,8 +307,8 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
 
     public static void LogTransactionStart(BaseItem item, string platform)
     {
-        // The price is cast to long and cut off toward zero, so 0.99 is sent as 0.
-        ga.LogEvent("Transaction", "Start", item.ItemId, (long)item.RMPrice);
+        // The price is sent in hundredths, as LogTransaction sends its cost.
+        ga.LogEvent("Transaction", "Start", item.ItemId, (long)(item.RMPrice * 100));
         LogPlayfabEvent("Transaction_Start", new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Item, item.ItemId));
     }
 

@@ -65,6 +65,10 @@ public class ShopManager : Singleton<ShopManager>
     private void OnOfflineLogin()
     {
         var catalogData = PlayerPrefs.GetString(OfflineManager.DataSetKey.ShopCatalog.ToString());
+        if (string.IsNullOrEmpty(catalogData))
+        {
+            return;
+        }
         ResultCallback(PlayFabSimpleJson.DeserializeObject<GetCatalogItemsResult>(catalogData));
     }
 
@@ -101,15 +105,14 @@ public class ShopManager : Singleton<ShopManager>
             PlayFabClientAPI.GetStoreItems(reqStore, StoreResultCallback, PlayFabCalls.OnPlayFabCallbackError);
             // The catalog is cached only after a successful online load, so an offline start
             // replays the last online catalog. If nothing was ever cached, OnOfflineLogin
-            // deserializes an empty string.
+            // leaves the shop without a catalog.
             PlayerPrefs.SetString(OfflineManager.DataSetKey.ShopCatalog.ToString(), PlayFabSimpleJson.SerializeObject(result));
         }
         else
         {
             var store = PlayerPrefs.GetString(OfflineManager.DataSetKey.BasicStore.ToString());
-            // GetString returns its default rather than null for a missing key, so this check
-            // never skips the offline store replay.
-            if (store != null)
+            // GetString returns an empty string for a missing key: with no store cached, none is replayed.
+            if (!string.IsNullOrEmpty(store))
             {
                 StoreResultCallback(PlayFabSimpleJson.DeserializeObject<GetStoreItemsResult>(store));
             }

@@ -170,8 +170,8 @@ public class TutorialManager : SingletonObservableBehaviour<TutorialManager>
                 HintText = Singleton<LocalizationManager>.instance.GetValue("Window.Tutorial.Tip6");
                 break;
             case TutorialState.NormalCircle:
-                // Subscribed on every NormalCircle call, even ones that return early; UseHint
-                // removes one subscription per call.
+                // Subscribed on every NormalCircle call; a call that shows no hint removes it again,
+                // and UseHint removes it once the hint is used.
                 Singleton<InputManager>.instance.OnCircleClicked += UseHint;
 
                 // Counts calls for the whole lifetime of this manager; past the configured limit
@@ -186,11 +186,17 @@ public class TutorialManager : SingletonObservableBehaviour<TutorialManager>
                     // Cleared before the recursive call so it passes the isInit guard.
                     isInit = false;
                     FireHint(TutorialState.PerfectCircle, tapAnimationPos);
+                    // The circle tap also ends the perfect-circle hint, when that one shows.
+                    if (!isInit)
+                    {
+                        Singleton<InputManager>.instance.OnCircleClicked -= UseHint;
+                    }
                     return;
                 }
 
                 if (NormalCircleUsed)
                 {
+                    Singleton<InputManager>.instance.OnCircleClicked -= UseHint;
                     isInit = false;
                     return;
                 }

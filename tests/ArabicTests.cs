@@ -16,6 +16,14 @@ public class ArabicTests : Play
         Assert.Equal("FE90 FECB FEFB", Codes(arabicSupport.ConvertToArabic("لاعب", CaseTarget.cArabic)));
         Assert.Equal("", arabicSupport.ConvertToArabic("", CaseTarget.cArabic));
         Assert.Equal("FEAA FEE4 FEA4 FEE3", Codes(arabicSupport.ConvertToArabic("محمد", CaseTarget.cArabic)));
+        // one glypher shapes each text it is given from its first letter
+        var glypher = new EasyArabic.EasyArabicGlypher();
+        foreach (var word in new[] { "كتاب", "محمد" })
+        {
+            var shaped = new System.Collections.Generic.List<char>();
+            glypher.glypher(new System.Collections.Generic.List<char>(word), shaped);
+            Assert.Equal(arabicSupport.ConvertToArabic(word, CaseTarget.cArabic), arabicSupport.ReverseExceptNums(new string(shaped.ToArray())));
+        }
     }
 
     [Fact]

@@ -46,6 +46,16 @@ public class ShopTests : Play
         Assert.Equal(300, Item("ball_gold").CoinPrice);
         Assert.True(Item("location_park").Owned);
         Assert.True(Item("shirt_basic").Selected);
+
+        // with no store kept the shop has no store; with no catalog kept it has no items; the player still comes in
+        PlayerPrefs.SetString(Assets.Scripts.Managers.OfflineManager.DataSetKey.BasicStore.ToString(), "");
+        Start(online: false);
+        Assert.True(Item("shirt_basic").Selected);
+        Assert.Null(ShopManager.instance.Store);
+        PlayerPrefs.SetString(Assets.Scripts.Managers.OfflineManager.DataSetKey.ShopCatalog.ToString(), "");
+        Start(online: false);
+        Assert.Null(ShopManager.instance.AllItems);
+        Assert.NotNull(Scene.MainMenu.Inventory);
     }
 
     [Fact]

@@ -34,6 +34,7 @@ public class TutorialTests : Play
 
         Tutorial.FireHint(TutorialState.NormalCircle);
         Assert.False(Tutorial.HintIsVisible);
+        Assert.Null(InputManager.instance.OnCircleClicked);
         Tutorial.ResetHint(TutorialState.PerfectCircle);
         Assert.False(Tutorial.GetHintIsUsed(TutorialState.PerfectCircle));
     }

@@ -38,6 +38,7 @@ public class EasyArabicGlypher
   public void glypher(   List<char> _Chars, List<char> _CorrectCharsList   )
   {
 
+    currentPosition     = 0;
     CharacterCase       = CASE.ccUnicode;
     CurrentState        = STATE.sInitial;
     NextCharacterState  = STATE.sInitial;
