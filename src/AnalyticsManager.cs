@@ -88,7 +88,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
     {
         get
         {
-            return VersionManager.VersionInfo.buildStage + ":" + VersionInfo.Platfrom;
+            return VersionManager.VersionInfo.buildStage + ":" + VersionInfo.Platform;
         }
     }
 
@@ -105,7 +105,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
         storeInfo = "GooglePlay";
         // Build stage, bundle version, store and platform are joined into one version string, for
         // example "stage_1.2>GooglePlay-platform".
-        ga.bundleVersion = string.Format("{0}_{1}>{2}-{3}", versionInfo.buildStage, versionInfo.bundleVersion, storeInfo, VersionInfo.Platfrom);
+        ga.bundleVersion = string.Format("{0}_{1}>{2}-{3}", versionInfo.buildStage, versionInfo.bundleVersion, storeInfo, VersionInfo.Platform);
 
         ga.dryRun = false;
         ga.logLevel = GoogleAnalyticsV4.DebugMode.WARNING;
@@ -360,10 +360,10 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
         LogPlayfabEvent("Ad" + name, new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Label, label), new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Value, val));
     }
 
-    public static void LogError(string messsage, string stack)
+    public static void LogError(string message, string stack)
     {
-        ga.LogException(messsage, false);
-        LogPlayfabEvent("Error", new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Message, messsage), new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.StackTrace, stack));
+        ga.LogException(message, false);
+        LogPlayfabEvent("Error", new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Message, message), new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.StackTrace, stack));
     }
 
     protected override void OnDestroy()

@@ -954,7 +954,7 @@ public class MainMenuUI : ObservableBehaviour
     public string ModeChangeString { get { return this.modeString; } private set { this.modeString = value; this.NotifyProperty("ModeChangeString", this.ModeChangeString); } }
     
     private const string inputRecognizeSide = "Recognize side";
-    private const string inputNoSIdeRecognition = "No side recognition";
+    private const string inputNoSideRecognition = "No side recognition";
     
     private const string modeClickBeforeKick = "Click before kick";
     private const string modeClickWhenKick = "Click when kick";
@@ -971,7 +971,7 @@ public class MainMenuUI : ObservableBehaviour
         }
         else
         {
-            this.InputMethodString = MainMenuUI.inputNoSIdeRecognition;
+            this.InputMethodString = MainMenuUI.inputNoSideRecognition;
         }
     }
     #endregion

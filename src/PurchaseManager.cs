@@ -29,7 +29,7 @@ public class PurchaseManager : Singleton<PurchaseManager>
 
     public void PurchaseProduct(BaseItem item, Action onSuccess, Action onFail)
     {
-        AnalyticsManager.LogTransactionStart(item, VersionInfo.Platfrom);
+        AnalyticsManager.LogTransactionStart(item, VersionInfo.Platform);
         Billing.Purchase(item.ItemId, receipt =>
         {
             if (receipt == null)

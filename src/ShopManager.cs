@@ -252,7 +252,7 @@ public class ShopManager : Singleton<ShopManager>
         public Action<Transaction> onEnd;
 
         public BaseItem Item {get; private set;}
-        public bool Succeded { get; private set; }
+        public bool Succeeded { get; private set; }
 
         public void Buy(BaseItem item)
         {
@@ -381,7 +381,7 @@ public class ShopManager : Singleton<ShopManager>
 
         private void ResultCallback(PurchaseItemResult result)
         {
-            Succeded = true;
+            Succeeded = true;
             string bundleString = ItemClass.Bundle.ToString();
             // When a bundle is among the granted items, only the bundle counts as bought; its
             // contents are added as not bought, presumably so they are not counted as separate

@@ -20,21 +20,21 @@ public class SoccerballStateMachineBehaviour : StateMachineBehaviour
         {
             PossibleTransitionsDeepCopy[i].Weight += PossibleTransitionsDeepCopy[i - 1].Weight;
         }
-        var totalWeitgt = PossibleTransitionsDeepCopy[PossibleTransitionsDeepCopy.Length - 1].Weight;
+        var totalWeight = PossibleTransitionsDeepCopy[PossibleTransitionsDeepCopy.Length - 1].Weight;
 
         // The integer Range excludes its upper bound, so the draw runs from 1 to the total
         // inclusive.
-        var seed = UnityEngine.Random.Range(1, totalWeitgt + 1);
-        var choosenIndex = 0;
+        var seed = UnityEngine.Random.Range(1, totalWeight + 1);
+        var chosenIndex = 0;
         for (var i = 0; i < PossibleTransitionsDeepCopy.Length; i++)
         {
             if (seed <= PossibleTransitionsDeepCopy[i].Weight)
             {
-                choosenIndex = i;
+                chosenIndex = i;
                 break;
             }
         }
-        var choosenState = PossibleTransitionsDeepCopy[choosenIndex];
+        var choosenState = PossibleTransitionsDeepCopy[chosenIndex];
         return choosenState;
     }
 

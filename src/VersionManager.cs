@@ -39,7 +39,7 @@ public class VersionInfo : ScriptableObject
 		}
 	}
 
-	public static string Platfrom
+	public static string Platform
 	{
 		get
 		{

@@ -78,7 +78,7 @@ public class PurchaseTests : Play
         second.Buy(Item("shoes_pro"));
         Assert.True(failed);
         EngineLoop.Step();
-        Assert.True(first.Succeded);
+        Assert.True(first.Succeeded);
         Assert.Null(ShopManager.Transaction.currentTransaction);
     }
 

@@ -17,7 +17,7 @@ public class SoundTests : Play
         Assert.True(SoundManager.instance.SoundEnabled);
         Assert.True(SoundManager.instance.MusicEnabled);
         var changes = 0;
-        SoundManager.instance.onSoundChnage += on => changes++;
+        SoundManager.instance.onSoundChange += on => changes++;
 
         SoundManager.instance.SetSound(false);
         SoundManager.instance.SetSound(false);

@@ -21,7 +21,7 @@ namespace Assets.Scripts.Managers
         private KickSounds KickSounds;
         private Music Music;
         public AudioClip BackgroundLoop;
-        public Action<bool> onSoundChnage;
+        public Action<bool> onSoundChange;
 
         private float offsett;
 
@@ -66,7 +66,7 @@ namespace Assets.Scripts.Managers
             get { return mainSource.enabled; }
             set
             {
-                // Returning early on no change keeps settings writes and onSoundChnage calls to
+                // Returning early on no change keeps settings writes and onSoundChange calls to
                 // real changes only.
                 if (mainSource.enabled == value)
                 {
@@ -84,7 +84,7 @@ namespace Assets.Scripts.Managers
                     }
                 }
 
-                var handler = onSoundChnage;
+                var handler = onSoundChange;
                 if (handler != null)
                 {
                     handler(value);
@@ -127,7 +127,7 @@ namespace Assets.Scripts.Managers
 
                 // Listeners get the new music state through the same event used for sound, with no
                 // way to tell which switch changed.
-                var handler = onSoundChnage;
+                var handler = onSoundChange;
                 if (handler != null)
                 {
                     handler(value);
