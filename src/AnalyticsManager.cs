@@ -93,7 +93,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
     }
 
 
-    readonly WaitForSeconds w = new WaitForSeconds(1f);
+    readonly WaitForSeconds dispatchInterval = new WaitForSeconds(1f);
     
     protected override void Awake()
     {
@@ -262,7 +262,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
         while (true)
         {
             ga.DispatchHits();
-            yield return w;
+            yield return dispatchInterval;
         }
     }
 

@@ -165,11 +165,11 @@ public class ShopManager : Singleton<ShopManager>
         {
             if (item.ItemClass == ItemClass.Trick)
             {
-                foreach (var tricks in InitDataManager.instance.initData.tricksData)
+                foreach (var trick in InitDataManager.instance.initData.tricksData)
                 {
-                    if (tricks.Id== item.ItemId)
+                    if (trick.Id== item.ItemId)
                     {
-                        if (UserProfileManager.instance.CurrentUser.Data.Level >= tricks.level)
+                        if (UserProfileManager.instance.CurrentUser.Data.Level >= trick.level)
                         {
                             item.Owned = true;
                         }
@@ -190,36 +190,36 @@ public class ShopManager : Singleton<ShopManager>
     /// </summary>
     public void SelectItem(BaseItem item)
     {
-        var profile = UserProfileManager.instance.CurrentUser.Settings;
+        var settings = UserProfileManager.instance.CurrentUser.Settings;
         switch (item.ItemClass)
         {
             case ItemClass.Shoes:
-                AllItemsDictionary[profile.Shoes].Selected = false;
-                profile.Shoes = item.ItemId;
+                AllItemsDictionary[settings.Shoes].Selected = false;
+                settings.Shoes = item.ItemId;
                 break;
             case ItemClass.Shirt:
-                AllItemsDictionary[profile.Shirt].Selected = false;
-                profile.Shirt = item.ItemId;
+                AllItemsDictionary[settings.Shirt].Selected = false;
+                settings.Shirt = item.ItemId;
                 break;
             case ItemClass.Shorts:
-                AllItemsDictionary[profile.Shorts].Selected = false;
-                profile.Shorts = item.ItemId;
+                AllItemsDictionary[settings.Shorts].Selected = false;
+                settings.Shorts = item.ItemId;
                 break;
             case ItemClass.Socks:
-                AllItemsDictionary[profile.Socks].Selected = false;
-                profile.Socks = item.ItemId;
+                AllItemsDictionary[settings.Socks].Selected = false;
+                settings.Socks = item.ItemId;
                 break;
             case ItemClass.Hat:
-                AllItemsDictionary[profile.Hat].Selected = false;
-                profile.Hat = item.ItemId;
+                AllItemsDictionary[settings.Hat].Selected = false;
+                settings.Hat = item.ItemId;
                 break;
             case ItemClass.Ball:
-                AllItemsDictionary[profile.Ball].Selected = false;
-                profile.Ball = item.ItemId;
+                AllItemsDictionary[settings.Ball].Selected = false;
+                settings.Ball = item.ItemId;
                 break;
             case ItemClass.Location:
-                AllItemsDictionary[profile.Location].Selected = false;
-                profile.Location = item.ItemId;
+                AllItemsDictionary[settings.Location].Selected = false;
+                settings.Location = item.ItemId;
                 break;
             default:
                 Debug.Log(item.ItemClass + " not possible to change!");
@@ -408,23 +408,23 @@ public class ShopManager : Singleton<ShopManager>
             // results get none.
             if (result.Items.Count < 2 && result.Items.Count > 0)
             {
-                string item = result.Items[0].ItemClass;
-                if (item == ItemClass.Hat.ToString())
+                string itemClass = result.Items[0].ItemClass;
+                if (itemClass == ItemClass.Hat.ToString())
                 {
                     animCtx.SetShopTrigger(KickAnimContext.ShopTriggers.shop_cap);
                 }
                 else
-                if (item == ItemClass.Shoes.ToString())
+                if (itemClass == ItemClass.Shoes.ToString())
                 {
                     animCtx.SetShopTrigger(KickAnimContext.ShopTriggers.shop_shoes);
                 }
                 else
-                if (item == ItemClass.Shirt.ToString())
+                if (itemClass == ItemClass.Shirt.ToString())
                 {
                     animCtx.SetShopTrigger(KickAnimContext.ShopTriggers.shop_shirt);
                 }
                 else
-                if (item == ItemClass.Shorts.ToString())
+                if (itemClass == ItemClass.Shorts.ToString())
                 {
                     animCtx.SetShopTrigger(KickAnimContext.ShopTriggers.shop_shorts);
                 }

@@ -43,9 +43,9 @@ public class EasyArabicGlypher
     CurrentState        = STATE.sInitial;
     NextCharacterState  = STATE.sInitial;
 
-    const uint    hamzahChar  = 0x0644;
+    const uint    lamChar  = 0x0644;
     const uint   spaceCharUni = 0x20;
-    bool         hasHamzah   = false;
+    bool         hasLamAlef   = false;
 
     // Code points 1611–1618 are the harakat; they take the initial case and leave the next
     // character in sInitial.
@@ -66,23 +66,23 @@ public class EasyArabicGlypher
         // Lam followed by an alef form becomes one lam-alef ligature and the alef is skipped.
         // The ligature takes the case chosen for the letter before it (the glyph table's ligature rows
         // are laid out for that); any other lam is shaped below like every letter.
-        if (CurrentCharacter == Convert.ToChar (hamzahChar) && "\u0622\u0623\u0625\u0627".IndexOf (nextCharacter) >= 0) {
+        if (CurrentCharacter == Convert.ToChar (lamChar) && "\u0622\u0623\u0625\u0627".IndexOf (nextCharacter) >= 0) {
           if (nextCharacter.Equals (Convert.ToChar (1570))) {
             CurrentCharacter = Convert.ToChar (65269);
             currentPosition++;
-            hasHamzah = true;
+            hasLamAlef = true;
           } else if (nextCharacter.Equals (Convert.ToChar (1571))) {
             CurrentCharacter = Convert.ToChar (65271);
             currentPosition++;
-            hasHamzah = true;
+            hasLamAlef = true;
           } else if (nextCharacter.Equals (Convert.ToChar (1573))) {
             CurrentCharacter = Convert.ToChar (65273);
             currentPosition++;
-            hasHamzah = true;
+            hasLamAlef = true;
           } else if (nextCharacter.Equals (Convert.ToChar (1575))) {
             CurrentCharacter = Convert.ToChar (65275);
             currentPosition++;
-            hasHamzah = true;
+            hasLamAlef = true;
           }
           // An alef at the end of the text ends it, as the other branches do.
           if (currentPosition + 1 == _Chars.Count || _Chars [currentPosition + 1] == 0) {
@@ -126,7 +126,7 @@ public class EasyArabicGlypher
                 NextCharacterState = STATE.sMedial;
               }
 
-              if (hasHamzah) {
+              if (hasLamAlef) {
                 NextCharacterState = STATE.sInitial;
               }
               break;
@@ -149,7 +149,7 @@ public class EasyArabicGlypher
               NextCharacterState = STATE.sMedial;
             }
 
-            if (hasHamzah) {
+            if (hasLamAlef) {
               NextCharacterState = STATE.sInitial;
             }
             break;
@@ -159,10 +159,10 @@ public class EasyArabicGlypher
           }
         }
         // A lam-alef never joins the next letter, which starts a new join.
-        if (hasHamzah) {
+        if (hasLamAlef) {
           NextCharacterState = STATE.sInitial;
         }
-        hasHamzah = false;
+        hasLamAlef = false;
         _CorrectCharsList.Add (mapGlyphs (CurrentCharacter, CharacterCase));
         currentPosition++;
         // Pads _Chars with a zero on every pass, so the lookahead near the end finds the zero end

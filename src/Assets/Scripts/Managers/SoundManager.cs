@@ -313,11 +313,11 @@ namespace Assets.Scripts.Managers
             musicSource.Stop();
             for (int i = 0; i < musicSources.Length; i++)
             {
-                var fetus = musicSources[i];
-                fetus.PlayDelayed(time);
+                var source = musicSources[i];
+                source.PlayDelayed(time);
                 // A source with no clip assigned (fewer than five tracks) throws here on
                 // clip.length.
-                time += fetus.clip.length;
+                time += source.clip.length;
             }
         }
 
