@@ -101,8 +101,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
 
         ga = GetComponent<GoogleAnalyticsV4>();
         VersionInfo versionInfo = VersionManager.VersionInfo;
-        string storeInfo = string.Empty;
-        storeInfo = "GooglePlay";
+        string storeInfo = "GooglePlay";
         // Build stage, bundle version, store and platform are joined into one version string, for
         // example "stage_1.2>GooglePlay-platform".
         ga.bundleVersion = string.Format("{0}_{1}>{2}-{3}", versionInfo.buildStage, versionInfo.bundleVersion, storeInfo, VersionInfo.Platform);

@@ -32,10 +32,8 @@ public class BoosterParticlesSpawner : MonoBehaviour
 		StartCoroutine(keepOnSpawning(arg));
 	}
 
-	private IEnumerator keepOnSpawning(Vector3 position)
+	private IEnumerator keepOnSpawning(Vector3 middlePosition)
 	{
-		Vector3 middlePosition = position;
-		
 		for(int i = 0; i < ParticleQuantity; i++)
 		{
 			var instance = FXPoolController.CreateFxEffect(prefab,transform,middlePosition, Quaternion.identity,this.GetInstanceID());

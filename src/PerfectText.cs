@@ -66,7 +66,7 @@ public class PerfectText : ObservableBehaviour
         this.context = context;
         context.CollectPoint += OnCollectPoint;
         this.rectTransform = this.transform as RectTransform;
-        this.target = context.Ball.transform as Transform;
+        this.target = context.Ball.transform;
         GameStateManager.instance.onStateChange += InstanceOnOnStateChanged;
     }
 

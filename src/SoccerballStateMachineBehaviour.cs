@@ -34,8 +34,7 @@ public class SoccerballStateMachineBehaviour : StateMachineBehaviour
                 break;
             }
         }
-        var choosenState = PossibleTransitionsDeepCopy[chosenIndex];
-        return choosenState;
+        return PossibleTransitionsDeepCopy[chosenIndex];
     }
 
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)

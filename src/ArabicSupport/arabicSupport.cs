@@ -33,11 +33,8 @@ namespace ArabicSupport {
 
             //convert the letters using the glypher function within the plugin
             EE.glypher(ConvertIn, ConvertOut);
-            string outstring;
             //convert the output buffer into a string
-            char[] charray = new char[ConvertOut.Count];
-            ConvertOut.CopyTo(charray);
-            outstring = new string(charray);
+            string outstring = new string(ConvertOut.ToArray());
 
             //reverse it to have a printable order. Also handle Arabic numbers.
             outstring = ReverseExceptNums(outstring);

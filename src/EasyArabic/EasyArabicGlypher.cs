@@ -100,7 +100,7 @@ public class EasyArabicGlypher
             } else if (_Chars [nextCharIndex] == Convert.ToChar (spaceCharUni)) {
               CharacterCase = CASE.ccIsolated;
               NextCharacterState = STATE.sInitial;
-            } else if (If_Isolated (CurrentCharacter) || charsObj.isolated_Isolated.Contains ((uint)nextCharacter)) {
+            } else if (If_Isolated (CurrentCharacter) || charsObj.isolated_Isolated.Contains (nextCharacter)) {
               CharacterCase = CASE.ccIsolated;
               NextCharacterState = STATE.sInitial;
             } else if (CurrentCharacter == ' ') {
@@ -116,7 +116,7 @@ public class EasyArabicGlypher
                 }
                 // regular charcter
 
-                else if (    charsObj.canConnect_Isolated.Contains	  ( (uint ) nextCharacter   )     )
+                else if (    charsObj.canConnect_Isolated.Contains	  ( nextCharacter   )     )
                 {
                     CharacterCase = CASE.ccInitial;
                     NextCharacterState = STATE.sMedial;
@@ -141,7 +141,7 @@ public class EasyArabicGlypher
             } else if (_Chars [nextCharIndex] == Convert.ToChar (spaceCharUni)) {
               CharacterCase = CASE.ccFinal;
               NextCharacterState = STATE.sInitial;
-            } else if (If_Isolated (CurrentCharacter) || charsObj.isolated_Isolated.Contains ((uint)nextCharacter)) {
+            } else if (If_Isolated (CurrentCharacter) || charsObj.isolated_Isolated.Contains (nextCharacter)) {
               CharacterCase = CASE.ccFinal;
               NextCharacterState = STATE.sInitial;
             } else {
@@ -170,7 +170,7 @@ public class EasyArabicGlypher
         _Chars.Add ((char)0);
 
         if (CurrentState == STATE.sFinal) {
-          _Chars.Add (Convert.ToChar (32));
+          _Chars.Add (Convert.ToChar (spaceCharUni));
           break;
         } else {
           CurrentState = NextCharacterState;

@@ -168,17 +168,15 @@ namespace Assets.Scripts.Managers
             musicSource.loop = true;
             musicSource.enabled = false;
 
-            var p = 4;
-            musicSources = new AudioSource[p];
-            for (int i = 0; i < p; i++)
+            musicSources = new AudioSource[4];
+            for (int i = 0; i < musicSources.Length; i++)
             {
                 musicSources[i] = gameObject.AddComponent<AudioSource>();
                 musicSources[i].enabled = false;
             }
 
-            p = 2;
-            slowMusicSources = new AudioSource[p];
-            for (int i = 0; i < p; i++)
+            slowMusicSources = new AudioSource[2];
+            for (int i = 0; i < slowMusicSources.Length; i++)
             {
                 slowMusicSources[i] = gameObject.AddComponent<AudioSource>();
                 slowMusicSources[i].enabled = false;
@@ -620,8 +618,7 @@ namespace Assets.Scripts.Managers
 
             for (int i = 0; i < slowMusicSources.Length; i++)
             {
-                var p = slowMusicSources[i];
-                p.Stop();
+                slowMusicSources[i].Stop();
             }
 
             StartCoroutine(TurnOnMusic());
@@ -647,8 +644,7 @@ namespace Assets.Scripts.Managers
 
             for (int i = 0; i < musicSources.Length; i++)
             {
-                var p = musicSources[i];
-                p.volume = 1;
+                musicSources[i].volume = 1;
             }
             // Only the second slow layer is stopped and reset here; ExitFocus has already stopped
             // both before this coroutine starts.
@@ -665,20 +661,19 @@ namespace Assets.Scripts.Managers
 
             for (int i = 0; i < musicSources.Length; i++)
             {
-                var p = musicSources[i];
-                p.volume = 0;
+                musicSources[i].volume = 0;
             }
 
             for (int i = 0; i < slowMusicSources.Length; i++)
             {
-                var p = slowMusicSources[i];
+                var source = slowMusicSources[i];
                 if (i == 0)
                 {
                     // A volume above 1 is clamped by AudioSource to 1, so this plays the first
                     // slow layer at full volume.
-                    p.volume = 12;
+                    source.volume = 12;
                 }
-                p.Play();
+                source.Play();
             }
         }
 
