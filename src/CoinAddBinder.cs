@@ -43,7 +43,7 @@ public class CoinAddBinder : BindingBase {
 	
 	private IEnumerator keepOnSpawning(int amount)
 	{
-		//Clamps the amound of coins to spawn
+		//Clamps the amount of coins to spawn
 		amount = Mathf.Clamp(amount, 30, 100);
 
 		// Coins burst from the parent Canvas position, so this binder needs a Canvas ancestor.

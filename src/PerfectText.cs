@@ -80,9 +80,9 @@ public class PerfectText : ObservableBehaviour
         }
     }
 
-    void OnCollectPoint(bool obj)
+    void OnCollectPoint(bool perfect)
     {
-         if (obj)
+         if (perfect)
          {
              this.Visible = true;
              // The text is set before positioning, and the position is updated only on a perfect

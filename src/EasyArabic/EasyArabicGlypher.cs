@@ -229,7 +229,7 @@ public class EasyArabicGlypher
 
   /// <summary>
   /// This function takes a character from the string and evaluates its
-  /// Nexet character if is isolated or not
+  /// next character if is isolated or not
   /// </summary>
   private bool NextChar_Isolated()
   {
