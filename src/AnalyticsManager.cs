@@ -306,8 +306,8 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
 
     public static void LogTransactionStart(BaseItem item, string platform)
     {
-        // The price is sent in hundredths, as LogTransaction sends its cost.
-        ga.LogEvent("Transaction", "Start", item.ItemId, (long)(item.RMPrice * 100));
+        // The price is sent in whole hundredths, rounded to the nearest, so 4.99 is sent as 499.
+        ga.LogEvent("Transaction", "Start", item.ItemId, (long)Math.Round(item.RMPrice * 100));
         LogPlayfabEvent("Transaction_Start", new KeyValuePair<PlayFabEventField, object>(PlayFabEventField.Item, item.ItemId));
     }
 

@@ -37,7 +37,7 @@ public class PurchaseManager : Singleton<PurchaseManager>
                 onFail();
                 return;
             }
-            AnalyticsManager.LogTransaction(item.ItemId, item.RMPrice, "USD", Guid.NewGuid().ToString("N"));
+            AnalyticsManager.LogTransaction(item.ItemId, Math.Round(item.RMPrice, 2), "USD", Guid.NewGuid().ToString("N"));
             // The server checks the store's receipt and grants the pack, which the game then adds.
             var request = new ValidateGooglePlayPurchaseRequest { ReceiptJson = receipt };
             PlayFabClientAPI.ValidateGooglePlayPurchase(request, result =>

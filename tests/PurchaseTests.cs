@@ -101,6 +101,11 @@ public class PurchaseTests : Play
         Assert.Equal("bought", Buy("coins_small"));
         Assert.Equal(1000, Coins);
         Assert.True(Item("coins_small").Owned);
+        Assert.Equal("bought", Buy("coins_big"));
+        var hits = AnalyticsManager.instance.GetComponent<GoogleAnalyticsV4>().Sent.Concat(AnalyticsManager.instance.GetComponent<GoogleAnalyticsV4>().Queued).ToList();
+        Assert.Contains("event category=Transaction action=Start label=coins_big value=499", hits);
+        Assert.Contains(hits, h => h.StartsWith("transaction affiliation=coins_big revenue=4.99 currency=USD"));
+        Assert.Contains("event category=Transaction_Real action=coins_big label=USD value=499", hits);
     }
 
     [Fact]
