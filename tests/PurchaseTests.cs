@@ -18,7 +18,8 @@ public class PurchaseTests : Play
         return outcome;
     }
 
-    static List<string> Bought { get { return AnalyticsManager.instance.GetComponent<GoogleAnalyticsV4>().Sent.Concat(AnalyticsManager.instance.GetComponent<GoogleAnalyticsV4>().Queued).Where(h => h.Contains("ItemBought")).ToList(); } }
+    static List<string> Hits { get { return AnalyticsManager.instance.GetComponent<GoogleAnalyticsV4>().Sent.Concat(AnalyticsManager.instance.GetComponent<GoogleAnalyticsV4>().Queued).ToList(); } }
+    static List<string> Bought { get { return Hits.Where(h => h.Contains("ItemBought")).ToList(); } }
 
     [Fact]
     public void CoinPurchaseTakesCoinsOwnsItemAndPlaysTheShopPose()
@@ -102,10 +103,9 @@ public class PurchaseTests : Play
         Assert.Equal(1000, Coins);
         Assert.True(Item("coins_small").Owned);
         Assert.Equal("bought", Buy("coins_big"));
-        var hits = AnalyticsManager.instance.GetComponent<GoogleAnalyticsV4>().Sent.Concat(AnalyticsManager.instance.GetComponent<GoogleAnalyticsV4>().Queued).ToList();
-        Assert.Contains("event category=Transaction action=Start label=coins_big value=499", hits);
-        Assert.Contains(hits, h => h.StartsWith("transaction affiliation=coins_big revenue=4.99 currency=USD"));
-        Assert.Contains("event category=Transaction_Real action=coins_big label=USD value=499", hits);
+        Assert.Contains("event category=Transaction action=Start label=coins_big value=499", Hits);
+        Assert.Contains(Hits, h => h.StartsWith("transaction affiliation=coins_big revenue=4.99 currency=USD"));
+        Assert.Contains("event category=Transaction_Real action=coins_big label=USD value=499", Hits);
     }
 
     [Fact]
